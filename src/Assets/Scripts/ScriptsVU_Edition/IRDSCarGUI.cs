@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class IRDSCarGUI : MonoBehaviour {
+
+    public enum DigitalOdometerType
+    {
+        None,
+        KMH,
+        MPH
+    }
+}
