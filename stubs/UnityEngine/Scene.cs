@@ -28,16 +28,10 @@ namespace UnityEngine
             return (Object[])objects;
         }
 
+        // The scripts destroy whole game objects: each leaves the scene with its children and components.
         public static void DestroyImmediate(Object obj)
         {
-            GameObject gameObject = obj as GameObject;
-            if (gameObject == null)
-            {
-                Component component = (Component)obj;
-                component.destroyed = true;
-                component.gameObject.components.Remove(component);
-                return;
-            }
+            GameObject gameObject = (GameObject)obj;
             foreach (Transform child in gameObject.transform.children.ToArray())
             {
                 DestroyImmediate(child.gameObject);
