@@ -117,6 +117,11 @@ namespace UnityEngine
         {
             Engine.Resume(new Engine.Coroutine { owner = this, routine = routine });
         }
+
+        public void StopAllCoroutines()
+        {
+            Engine.coroutines.RemoveAll(c => c.owner == this);
+        }
     }
 
     public class WaitForSeconds
@@ -137,7 +142,7 @@ namespace UnityEngine
         }
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
-        private static List<Coroutine> coroutines = new List<Coroutine>();
+        internal static List<Coroutine> coroutines = new List<Coroutine>();
         private static int frameCount;
 
         internal static IEnumerable<Component> Live()

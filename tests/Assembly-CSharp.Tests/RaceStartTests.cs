@@ -79,6 +79,11 @@ public class RaceStartTests
         scene.PlayToStart();
         Assert.Equal(1, starts);
         Assert.True(IRDSStatistics.canRace);
+
+        // A restart in the countdown's last second runs one countdown, not two.
+        IRDSStatistics.RestartRaceWithoutDestroyingCars();
+        scene.Play(10);
+        Assert.Equal(2, starts);
     }
 
     [Fact]

@@ -392,6 +392,7 @@ public class IRDSStatistics : MonoBehaviour {
         _instance.carCameraScript.target = null;
         _instance.carCameraScript.Initialize();
 
+        _instance.StopAllCoroutines();
         _instance.Awake();
         _instance.Start();
         if(onRaceRestarted != null)
