@@ -15,7 +15,7 @@ public class IRDSStatistics : MonoBehaviour {
     // variables for the starting counter sounds
     public AudioClip StartRace, StartRace2;
 
-    private AudioSource stratRaceSource, stratRace2Source;
+    private AudioSource startRaceSource, startRace2Source;
 
     [Obsolete("Not used anymore, since now there is a new UI class called IRDSStatsGUI", true)]
     public Font statsFonts;
@@ -411,18 +411,18 @@ public class IRDSStatistics : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        if (stratRace2Source == null)
+        if (startRace2Source == null)
         {
-            stratRace2Source = CreateAudioSource(StartRace2, false, 1.0f, false);
+            startRace2Source = CreateAudioSource(StartRace2, false, 1.0f, false);
         }
 
-        if (stratRaceSource == null)
+        if (startRaceSource == null)
         {
-            stratRaceSource = CreateAudioSource(StartRace, false, 1.0f, false);
+            startRaceSource = CreateAudioSource(StartRace, false, 1.0f, false);
         }
 
-        stratRace2Source.rolloffMode = AudioRolloffMode.Linear;
-        stratRaceSource.rolloffMode = AudioRolloffMode.Linear;
+        startRace2Source.rolloffMode = AudioRolloffMode.Linear;
+        startRaceSource.rolloffMode = AudioRolloffMode.Linear;
 
         startTime = TimerStart();
         startTime1 = TimerStart();
@@ -540,12 +540,12 @@ public class IRDSStatistics : MonoBehaviour {
                     {
                         onInitialCounting(i);
                     }
-                    stratRaceSource.Play();
+                    startRaceSource.Play();
                     yield return new WaitForSeconds(1);
                 }
-                if (!stratRace2Source.isPlaying)
+                if (!startRace2Source.isPlaying)
                 {
-                    stratRace2Source.Play();
+                    startRace2Source.Play();
                 }
                 canRace = true;
                 float raceStartTimeTemp = Time.time;
