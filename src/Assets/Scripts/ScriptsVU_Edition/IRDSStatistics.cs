@@ -326,8 +326,7 @@ public class IRDSStatistics : MonoBehaviour {
     }
     public bool RemoveOpponent(IRDSCarControllerAI Opp)
     {
-        bool removed = OpponentsVar.Remove(Opp);
-        return removed;
+        return OpponentsVar.Remove(Opp);
     }
     public int GetCarPosition(IRDSCarControllerAI carToFind)
     {
@@ -548,11 +547,10 @@ public class IRDSStatistics : MonoBehaviour {
                     startRace2Source.Play();
                 }
                 canRace = true;
-                float raceStartTimeTemp = Time.time;
-                raceStartTime = raceStartTimeTemp;
+                raceStartTime = Time.time;
                 foreach (IRDSCarControllerAI Car in OpponentsVar)
                 {
-                    Car.SetStartTime(raceStartTimeTemp);
+                    Car.SetStartTime(raceStartTime);
                 }
 
                 if (onRaceStart != null)
@@ -813,12 +811,10 @@ public class IRDSStatistics : MonoBehaviour {
     // Returns a time playback in a format for minutes, seconds and milisecs.
     private void timeFormat(float ellapsedTime, out string timeCounter)
     {
-        float ellapsedTime2 = (float)ellapsedTime;
-
-        hour = Mathf.FloorToInt((ellapsedTime2) / 3600);
-        min = Mathf.FloorToInt((ellapsedTime2 - hour * 3600) / 60);
-        sec = Mathf.FloorToInt(ellapsedTime2 - hour * 3600 - min * 60);
-        fraction = Mathf.FloorToInt((ellapsedTime2 - hour * 3600 - min * 60 - sec) * 100);
+        hour = Mathf.FloorToInt(ellapsedTime / 3600);
+        min = Mathf.FloorToInt((ellapsedTime - hour * 3600) / 60);
+        sec = Mathf.FloorToInt(ellapsedTime - hour * 3600 - min * 60);
+        fraction = Mathf.FloorToInt((ellapsedTime - hour * 3600 - min * 60 - sec) * 100);
 
         // for the counter
         if (day == 0)
